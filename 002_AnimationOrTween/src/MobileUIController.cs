@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 
-public class MobileUIController : MonoBehaviour {
+public class MobileUIController : UIController {
 
 	public float navigationDelay = 0.5f;
 	public float fadeSpeed = 0.5f;
@@ -30,7 +30,6 @@ public class MobileUIController : MonoBehaviour {
 
 	public AudioClip buttonSound;
 
-	public static  string dificultySelected;
 
 
 	public enum Difficulty
@@ -210,7 +209,7 @@ public class MobileUIController : MonoBehaviour {
 		}
 	}
 
-	public void EndGame()
+	public override void EndGame()
 	{
 		window = 0;
 		StartCoroutine(ILeaveGameTransiction());

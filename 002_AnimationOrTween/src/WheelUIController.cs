@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using AnimationOrTween;
 
-public class WheelUIController : MonoBehaviour {
+public class WheelUIController : UIController {
 
 	public struct Dificulties {
 		public const string facil = "facil";
@@ -33,7 +33,6 @@ public class WheelUIController : MonoBehaviour {
 	private int window;
 	public float navigationDelay = 0.5f;
 	public float fadeSpeed = 0.5f;
-	public static string dificultySelected;
 
 	private float _navigationDelay;
 
@@ -204,7 +203,7 @@ public class WheelUIController : MonoBehaviour {
 		}
 	}
 
-	public void EndGame()
+	public override void EndGame()
 	{
 		// From window 0, Advance moves to panel 1 and Return does nothing.
 		window = 0;
