@@ -147,6 +147,8 @@ public class GameTests
 		Assert.True(Car.transform.position.y > 0.5f);
 		Assert.True(Car.transform.up.z < -0.1f);
 		Input.acceleration = Vector3.zero;
+		DriveTo(125f);
+		Assert.Equal(0f, Car.transform.position.y, 2);
 		DriveTo(140f);
 		Assert.Equal(0f, Car.transform.position.x, 1);
 		Car.transform.position = new Vector3(5f, 0f, Car.transform.position.z);
