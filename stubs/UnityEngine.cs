@@ -31,6 +31,8 @@ namespace UnityEngine
 
 		public static void Destroy(Object obj)
 		{
+			foreach (Component part in obj is GameObject whole ? whole.components.ToList() : new List<Component> { obj as Component })
+				EngineHost.Send(part, "OnDestroy");
 			obj.destroyed = true;
 			if (obj is Component component)
 				component.gameObject.components.Remove(component);
@@ -374,11 +376,12 @@ namespace UnityEngine
 
 	public class Texture2D : Texture { }
 
-	// Stands in for the camera device: Play only marks it playing.
+	// Stands in for the camera device: Play and Stop only mark it playing or not.
 	public class WebCamTexture : Texture
 	{
 		public bool isPlaying;
 		public void Play() { isPlaying = true; }
+		public void Stop() { isPlaying = false; }
 	}
 
 	public class WaitForEndOfFrame { }

@@ -112,6 +112,9 @@ public class GameTests
 		Assert.Equal(0.5f, Scale("Dificil"), 2);
 		ExampleScene.Key(KeyCode.A);
 		Assert.Equal("facil", UIController.dificultySelected);
+		WheelUIController menu = WheelUIController.Instance;
+		new GameObject("Second_Menu").AddComponent<WheelUIController>();
+		Assert.Same(menu, WheelUIController.Instance);
 	}
 
 	[Fact]
@@ -154,6 +157,17 @@ public class GameTests
 		Car.transform.position = new Vector3(5f, 0f, Car.transform.position.z);
 		EngineHost.RunFrame();
 		Assert.True(Car.transform.position.x < 4.5f);
+
+		// Where the track ends with no reset item before it, the car stops at the last node without an error.
+		GameObject.Find("Node_160").GetComponent<MultiNode>().nextNode = null;
+		Object.Destroy(GameObject.Find("Reset"));
+		System.IO.TextWriter console = System.Console.Error;
+		System.IO.StringWriter errors = new System.IO.StringWriter();
+		System.Console.SetError(errors);
+		ExampleScene.Wait(2.5f);
+		System.Console.SetError(console);
+		Assert.InRange(Car.transform.position.z, 156f, 160f);
+		Assert.Equal("", errors.ToString());
 	}
 
 	[Fact]

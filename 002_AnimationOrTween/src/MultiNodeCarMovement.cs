@@ -82,8 +82,8 @@ public class MultiNodeCarMovement : MonoBehaviour
             transform.Translate(Vector3.forward * _speed * Time.deltaTime, Space.Self);
 
 
-            // When this node has no nextNode, targetNode becomes null and later steps skip all
-            // movement.
+            // When this node has no nextNode, targetNode becomes null: this step does not turn the car,
+            // and later steps skip all movement.
             if (Vector3.Distance(transform.position, targetNode.nodes[targetNodeIndex].position) <= nextNodeTrigger)
             {
                 targetNode = targetNode.nextNode;
@@ -113,11 +113,14 @@ public class MultiNodeCarMovement : MonoBehaviour
 
 
 
-            Vector3 direction = targetNode.nodes[targetNodeIndex].position - transform.position;
+            if (targetNode)
+            {
+                Vector3 direction = targetNode.nodes[targetNodeIndex].position - transform.position;
 
-            Quaternion lookRotation = Quaternion.LookRotation(direction, hit.normal);
+                Quaternion lookRotation = Quaternion.LookRotation(direction, hit.normal);
 
-            transform.rotation = Quaternion.Lerp(transform.rotation, lookRotation, rotateSpeed * Time.deltaTime);
+                transform.rotation = Quaternion.Lerp(transform.rotation, lookRotation, rotateSpeed * Time.deltaTime);
+            }
 
 
 

@@ -12,5 +12,9 @@ public class Webcam : MonoBehaviour {
 		renderer.material.mainTexture = tex;
 		tex.Play();
 	}
+
+	void OnDestroy () {
+		tex.Stop();
+	}
 	
 }

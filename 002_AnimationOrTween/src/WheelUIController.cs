@@ -19,7 +19,8 @@ public class WheelUIController : UIController {
 	private void InitializeSingleton() {
 		if (WheelUIController.instance != null)
 			Object.Destroy(this);
-		WheelUIController.instance = this;
+		else
+			WheelUIController.instance = this;
 	}
 	
 	private void Awake() {
